@@ -1,0 +1,8 @@
+/// <summary>
+/// Records the Fody and Costura versions that processed this assembly.
+/// </summary>
+internal class ProcessedByFody
+{
+    internal const string FodyVersion = "4.2.1.0";
+    internal const string Costura = "3.3.3.0";
+}
