@@ -5,8 +5,6 @@ using MySql.Data.MySqlClient;
 using System.Windows.Forms;
 using System.Data.Entity;
 using Data_Archiver.Model;
-using Data_Archiver.AppPresenter;
-using Data_Archiver.Repository;
 using Data_Archiver.Services;
 
 namespace Data_Archiver.Helpers

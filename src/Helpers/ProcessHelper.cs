@@ -5,8 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Data;
 using MySql.Data.MySqlClient;
-using Data_Archiver.AppPresenter;
-using Data_Archiver.Repository;
 using Data_Archiver.Services;
 using Data_Archiver.Helpers;
 using Data_Archiver.Model;
