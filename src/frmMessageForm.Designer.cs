@@ -91,7 +91,6 @@ namespace Data_Archiver
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(344, 140);
-			this.ControlBox = false;
 			this.Controls.Add(this.lbMessage);
 			this.Controls.Add(this.lbCountdown);
 			this.Controls.Add(this.btnOK);
