@@ -36,7 +36,7 @@ start)
             sleep 1
         done
     fi
-    root_sql -e "SELECT 1" >/dev/null || { cat "$dir/error.log" >&2; exit 1; }
+    running && root_sql -e "SELECT 1" >/dev/null || { cat "$dir/error.log" >&2; exit 1; }
     root_sql <<'SQL'
 DELETE FROM mysql.global_priv WHERE `User` = '';
 FLUSH PRIVILEGES;

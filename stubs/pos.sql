@@ -2,7 +2,7 @@
 -- and writes, one trigger, and a few rows so that every step of a run has something to do.
 -- Loaded into an empty schema (stubs/pos-db.sh loads it as `pos`). Branch 10 is the main branch.
 -- POS sales of branch 10 between 2024-01-01 and 2024-01-31 (terminalno > 0) are what a run on
--- that range deletes; the back-end sale (terminalno 0), sales of other dates and of branch 11 stay.
+-- that range deletes. The back-end sale (terminalno 0), sales of other dates and of branch 11 stay.
 
 CREATE TABLE `config` (`particular` VARCHAR(50) NOT NULL PRIMARY KEY, `value` VARCHAR(50) NOT NULL);
 INSERT INTO `config` VALUES ('version', '3.1'), ('branchid', '10');
