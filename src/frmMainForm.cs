@@ -179,6 +179,11 @@ namespace Data_Archiver
 						}
 						this.BackupDatabase();
 					}
+					else
+					{
+						// Cancelled: the form goes back to how it was, locked on resume.
+						this.EnableControls(this.btnStart.Text != "Resume");
+					}
 				}
 			}
 		}
@@ -350,14 +355,27 @@ namespace Data_Archiver
 			catch (Exception ex)
 			{
 				this.AppendLogs("Backup Failed. " + ex.Message);
+				throw;
 			}
 		}
 
 		/// <summary>
-		/// Runs even when the backup logged a failure, so the process continues to row counting.
+		/// A failed backup ends the run before anything is deleted, and restores what the run
+		/// paused; otherwise the process continues to row counting.
 		/// </summary>
 		private void BgwBackupDatabase_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null)
+			{
+				this.EnableControls(true);
+				ProcessHelper.SetAutoSyncStatus(true);
+				ApacheHelper.SetServiceStatus(ApacheHelper.GetApacheServiceName(), new TimeSpan(0, 0, 15), true);
+				MySQL.UpdateArchiveFlag(1, 0, 0, true);
+				MySQL.SetTriggers(true);
+				this.btnStart.Enabled = true;
+				this.resumeFlag = false;
+				return;
+			}
 			this.AppendLogs("Backup Complete");
 			this.RowCount();
 		}
@@ -543,6 +561,7 @@ namespace Data_Archiver
 					this.EnableControls(true);
 					ProcessHelper.SetAutoSyncStatus(true);
 					ApacheHelper.SetServiceStatus(ApacheHelper.GetApacheServiceName(), new TimeSpan(0, 0, 15), true);
+					MySQL.UpdateArchiveFlag(1, 0, 0, true);
 					MySQL.SetTriggers(true);
 					this.btnStart.Enabled = true;
 				}
@@ -649,7 +668,11 @@ namespace Data_Archiver
 				// Upper bound passed to the row counter, set far above any expected batch size.
 				this.bgwRowCount.MaxRowLimit = 1000000000;
 				this.bgwRowCount.RunWorkerAsync();
+				return;
 			}
+			// Only POS sales are archived: with no other type to count or delete, the run ends.
+			this.AppendLogs("No data found to delete.");
+			this.ValidateData();
 		}
 
 		/// <summary>

@@ -59,9 +59,14 @@ namespace Data_Archiver.BackgroundWorkers
             {
             };
             
-            // The number of passes comes from the saleshead count for whole days, from dateFrom
-            // 00:00:00 through dateTo 23:59:59, whatever _type is.
-            int totalrowcount = Convert.ToInt32(MySQL.GetDB($"SELECT COUNT(*) as 'CNT' FROM SALESHEAD WHERE `DATE` BETWEEN '{_dateFrom.ToString("yyyy-MM-dd 00:00:00")}' AND '{_dateTo.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = {GlobalVariables.Instance.BranchId}", GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString());
+            // The number of passes comes from the largest count, for whole days from dateFrom
+            // 00:00:00 through dateTo 23:59:59, among the top tables of _type and their _posd twins.
+            int totalrowcount = 0;
+            foreach (Tables table in DataManipulation.GetTableList(GlobalVariables.TableListJsonPath).Where(t => t.Type == ((int)_type).ToString()))
+            {
+                foreach (string tableName in table.HasPosd == "1" ? new[] { table.TableName, table.TableName + "_posd" } : new[] { table.TableName })
+                    totalrowcount = Math.Max(totalrowcount, MySQL.GetIntData($"SELECT COUNT(*) as 'CNT' FROM `{tableName}` WHERE `{table.DateColumn}` BETWEEN '{_dateFrom.ToString("yyyy-MM-dd 00:00:00")}' AND '{_dateTo.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = {GlobalVariables.Instance.BranchId}", GlobalVariables.Instance.Database));
+            }
 
             if (totalrowcount == 0)
                 return;
@@ -189,15 +194,15 @@ namespace Data_Archiver.BackgroundWorkers
                         }
                         
                         // Builds a join chain from this table up through every ancestor below the
-                        // root. A1 is the ancestor just under the root and must have a headid
-                        // column matching the root's wid.
+                        // root: A1 is its direct parent, and the last alias is the ancestor just
+                        // under the root, which must have a headid column matching the root's wid.
                         if ( RelationTables.Count > 1)
                         {
                             int count = 1;
                             string leftJoin = String.Empty;
                             string leftJoinPosD = String.Empty;
-                            string lastForeignKey = String.Empty;
-                            foreach (Tables relationTable in RelationTables)
+                            string lastReferenceKey = String.Empty;
+                            foreach (Tables relationTable in Enumerable.Reverse(RelationTables))
                             {
                                 if (relationTable.TableName != RelationTables.First().TableName)
                                 {
@@ -208,16 +213,16 @@ namespace Data_Archiver.BackgroundWorkers
                                         {
                                             leftJoinPosD += $" LEFT JOIN {relationTable.TableName + "_posd"} as A{count} ON DD.`{table.ReferenceKey}`=A{count}.`{relationTable.ForeignKey}`";
                                         }
-                                        lastForeignKey = relationTable.ForeignKey;
+                                        lastReferenceKey = relationTable.ReferenceKey;
                                     }
                                     else
                                     {
-                                        leftJoin += $" LEFT JOIN {relationTable.TableName} as A{count} ON A{count - 1}.`{lastForeignKey}` = A{count}.`{relationTable.ReferenceKey}`";
+                                        leftJoin += $" LEFT JOIN {relationTable.TableName} as A{count} ON A{count - 1}.`{lastReferenceKey}` = A{count}.`{relationTable.ForeignKey}`";
                                         if (table.HasPosd == "1")
                                         {
-                                            leftJoinPosD += $" LEFT JOIN {relationTable.TableName + "_posd"} as A{count} ON A{count - 1}.`{lastForeignKey}` = A{count}.`{relationTable.ReferenceKey}`";
+                                            leftJoinPosD += $" LEFT JOIN {relationTable.TableName + "_posd"} as A{count} ON A{count - 1}.`{lastReferenceKey}` = A{count}.`{relationTable.ForeignKey}`";
                                         }
-                                        lastForeignKey = relationTable.ForeignKey;
+                                        lastReferenceKey = relationTable.ReferenceKey;
                                     }
                                     count++;
                                 }
@@ -226,8 +231,8 @@ namespace Data_Archiver.BackgroundWorkers
                             // selected root rows are deleted. At most MaxRowLimit root rows are
                             // selected per pass.
                             query = $"DELETE DD FROM {table.TableName} as DD {leftJoin}" +
-                                        $"\r\n                                            LEFT JOIN (SELECT `branchid`,`wid` FROM {tbname} WHERE {tbdatecol} between '{datefrom.ToString("yyyy-MM-dd 00:00:00")}' and '{dateto.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = @branchid {conditions} LIMIT {MaxRowLimit}) as H ON H.wid = A1.headid" +
-                                        $"\r\n                                            WHERE H.wid = A1.headid";
+                                        $"\r\n                                            LEFT JOIN (SELECT `branchid`,`wid` FROM {tbname} WHERE {tbdatecol} between '{datefrom.ToString("yyyy-MM-dd 00:00:00")}' and '{dateto.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = @branchid {conditions} LIMIT {MaxRowLimit}) as H ON H.wid = A{count - 1}.headid" +
+                                        $"\r\n                                            WHERE H.wid = A{count - 1}.headid";
                             SqlQueryBatch.Add(new SqlQuery(query));
 
                             if (table.HasPosd == "1" )
@@ -235,8 +240,8 @@ namespace Data_Archiver.BackgroundWorkers
                                 // Same chain over the _posd twin of every table, including the
                                 // root.
                                 posdTablequery = $"DELETE DD FROM {table.TableName + "_posd"} as DD {leftJoinPosD}" +
-                                                $"\r\n                                            LEFT JOIN (SELECT `branchid`,`wid` FROM {tbname + "_posd"} WHERE {tbdatecol} between '{datefrom.ToString("yyyy-MM-dd 00:00:00")}' and '{dateto.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = @branchid {conditions} LIMIT {MaxRowLimit}) as H ON H.wid = A1.headid" +
-                                                $"\r\n                                            WHERE H.wid = A1.headid";
+                                                $"\r\n                                            LEFT JOIN (SELECT `branchid`,`wid` FROM {tbname + "_posd"} WHERE {tbdatecol} between '{datefrom.ToString("yyyy-MM-dd 00:00:00")}' and '{dateto.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = @branchid {conditions} LIMIT {MaxRowLimit}) as H ON H.wid = A{count - 1}.headid" +
+                                                $"\r\n                                            WHERE H.wid = A{count - 1}.headid";
                                 SqlQueryBatch.Add(new SqlQuery(posdTablequery));
                             }
                         }

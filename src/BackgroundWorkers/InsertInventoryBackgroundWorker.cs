@@ -87,7 +87,9 @@ namespace Data_Archiver.BackgroundWorkers
                 WHERE 
                     pbi.inv <> pbi_temp.inv
                 AND 
-                    pbi.branchid = pbi_temp.branchid) AS B;"));    
+                    pbi.branchid = pbi_temp.branchid
+                AND
+                    pbi.branchid = @branchId) AS B;"));    
 
             q.ExecuteTransaction();
 

@@ -79,7 +79,9 @@ namespace Data_Archiver.BackgroundWorkers
                 WHERE 
                     pbi_temp.productid IS NULL
                 AND
-                    pbi.`inv` <> 0) AS B;"));
+                    pbi.`inv` <> 0
+                AND
+                    pbi.branchid = @branchId) AS B;"));
 
             q.ExecuteTransaction();
 

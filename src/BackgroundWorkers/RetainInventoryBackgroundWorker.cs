@@ -89,10 +89,9 @@ namespace Data_Archiver.BackgroundWorkers
         }
 
         /// <summary>
-        /// Creates the table right away on the given connection, but only builds the insert for the
-        /// caller to run. The insert reads from the same table it writes to, so the branch's
-        /// earlier rows are duplicated with the current time as the date. Products with no row get
-        /// inv 0.
+        /// Creates the table right away on the given connection, but only builds the queries for the
+        /// caller to run. They replace the branch's earlier rows with its current stock, dated with
+        /// the current time. Products with no row get inv 0.
         /// </summary>
         public static SqlQueryBatch GetRetainInventoryQueryBatch(int branchId, MySqlConnection connection)
         {
@@ -101,6 +100,7 @@ namespace Data_Archiver.BackgroundWorkers
                 new SqlQuery("SET @branchId := " + branchId)
             };
             CreateTempTable(connection);
+            qb.Add(new SqlQuery("DELETE FROM `productbranchinventory_temp` WHERE `branchid` = @branchId"));
             qb.Add(new SqlQuery(@"
                 INSERT INTO
                     `productbranchinventory_temp`
@@ -110,7 +110,7 @@ namespace Data_Archiver.BackgroundWorkers
                 COALESCE(PBI.`inv`, 0) AS 'inv', NOW()
                 FROM
                     `product` AS P
-                LEFT JOIN `productbranchinventory_temp` AS PBI ON P.`wid` = PBI.`productid` AND PBI.`branchid` = @branchId
+                LEFT JOIN `productbranchinventory` AS PBI ON P.`wid` = PBI.`productid` AND PBI.`branchid` = @branchId
                 WHERE
                     P.`show` = 1 AND P.`wid` > 1"));
             return qb;

@@ -101,6 +101,7 @@ namespace Data_Archiver.BackgroundWorkers
             catch (Exception ex)
             {
                 Logger.LOG_PRINT($"Error in RowCountBackgroundWorker: {ex.Message}");
+                throw;
             }
         }
 
@@ -137,6 +138,7 @@ namespace Data_Archiver.BackgroundWorkers
             catch (Exception e)
             {
                 Logger.LOG_PRINT("Error in Saveing Row Counts To Database: " + e.Message); 
+                throw;
             }
            
         }

@@ -57,7 +57,7 @@ namespace Data_Archiver.Helpers
                 LIMIT 1")
                 {
                     ConnectionString = MySQL.GenerateConnectionStringByDatabase(
-                        GlobalVariables.Instance.Database, 99999, 99999)
+                        database, 99999, 99999)
                 }.ExecuteReader().Rows[0][0].ToString());
             }
             catch { }

@@ -27,6 +27,8 @@ namespace Data_Archiver.Tests
         public void KeepAsIsDeletesThePosSalesOfTheRangeAndKeepsStock()
         {
             Assert.True((bool)Run(new RetainInventoryBackgroundWorker()).Result);
+            // Stock of other branches that differs from its copy, or has none, is not branch 10's.
+            Execute("UPDATE productbranchinventory SET inv = inv + 1 WHERE branchid = 11 AND productid = 2; INSERT INTO productbranchinventory VALUES (12, 4, 6, NOW())");
             Assert.True((bool)Run(PosSalesDelete(10000)).Result);
             Assert.True((bool)Run(new InsertInventoryBackgroundWorker()).Result);
             // The form's own check: product 5 has stock but no copy, so it gets its own insert.
@@ -43,7 +45,7 @@ namespace Data_Archiver.Tests
             Assert.Equal("2002,2003", Values("SELECT wid FROM collectionhead ORDER BY wid"));
             Assert.Equal("2003", Values("SELECT wid FROM collectionhead_posd"));
             Assert.Equal("3002,3003", Values("SELECT wid FROM posxyzread ORDER BY wid"));
-            Assert.Equal("0", Values("SELECT COUNT(*) FROM productbranchinventory T1 JOIN productbranchinventory_temp T2 ON T1.branchid = T2.branchid AND T1.productid = T2.productid WHERE T1.inv <> T2.inv"));
+            Assert.Equal("0", Values("SELECT COUNT(*) FROM productbranchinventory T1 JOIN productbranchinventory_temp T2 ON T1.branchid = T2.branchid AND T1.productid = T2.productid WHERE T1.branchid = 10 AND T1.inv <> T2.inv"));
             Assert.Equal("2:77.00,3:88.00,4:32.00,5:0.00", Values("SELECT CONCAT(productid, ':', inv) FROM productbranchinventory WHERE branchid = 10 ORDER BY productid"));
         }
 

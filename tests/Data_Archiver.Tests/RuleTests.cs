@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Data_Archiver.Backgroundworkers;
 using Data_Archiver.BackgroundWorkers;
+using Data_Archiver.Entities;
 using Data_Archiver.Enums;
 using Data_Archiver.Helpers;
 using Data_Archiver.Model;
@@ -60,6 +62,31 @@ namespace Data_Archiver.Tests
             Assert.Equal("1003,1004,1101", Values("SELECT wid FROM saleshead ORDER BY wid"));
             Assert.Equal("1101", Values("SELECT wid FROM saleshead_posd"));
             Assert.Equal("3:3", Values("SELECT CONCAT(possales_count, ':', possales_deleted_count) FROM archiveflag WHERE flag = 1"));
+
+            // Collections outnumber the sales left in the range: they set the number of passes.
+            Execute("INSERT INTO collectionhead VALUES (2004, 10, '2024-01-07 10:00:00'), (2005, 10, '2024-01-08 10:00:00')");
+            Assert.True((bool)Run(new DeleteDataBackgroundWorker { _type = Types.POSSALES, _dateFrom = From, _dateTo = To, _maxRowLimit = 1 }).Result);
+            Assert.Equal("2002,2003", Values("SELECT wid FROM collectionhead ORDER BY wid"));
+        }
+
+        [Fact]
+        public void DeleteJoinsATableDeepInTheTreeToItsOwnParent()
+        {
+            // saleshead > salesline > salespart > salespartnote: part 1 lies under sale 1004, out of
+            // the range, and part 2 under the POS sale 1001, in it.
+            Execute("CREATE TABLE salesline (wid BIGINT, headid BIGINT); INSERT INTO salesline VALUES (1, 1001), (2, 1004)");
+            Execute("CREATE TABLE salespart (wid BIGINT, lineid BIGINT); INSERT INTO salespart VALUES (1, 2), (2, 1)");
+            Execute("CREATE TABLE salespartnote (partid BIGINT); INSERT INTO salespartnote VALUES (1), (2)");
+            Func<string, string, string, Tables, Tables> table = (name, foreignKey, referenceKey, child) => new Tables
+            {
+                TableName = name, ForeignKey = foreignKey, ReferenceKey = referenceKey, HasPosd = "0", Type = "1", DateColumn = "date", ChildTable = child == null ? null : new List<Tables> { child }
+            };
+            var tree = new List<Tables> { table("saleshead", "wid", "", table("salesline", "wid", "headid", table("salespart", "wid", "lineid", table("salespartnote", "", "partid", null)))) };
+
+            new SqlQueryBatch { new SqlQuery("SET @branchid = 10"), DeleteDataBackgroundWorker.GetDeleteDataQueryBatch(Types.POSSALES, From, To, 10000, tree, null, true) }.ExecuteTransaction();
+            Assert.Equal("2", Values("SELECT wid FROM salesline"));
+            Assert.Equal("1", Values("SELECT wid FROM salespart"));
+            Assert.Equal("1", Values("SELECT partid FROM salespartnote"));
         }
 
         [Fact]
@@ -111,7 +138,9 @@ namespace Data_Archiver.Tests
             GlobalVariables.Instance.BranchId = 11;
             Assert.Equal("11 - North", string.Join(",", DatabaseHelper.GetBranchList(Schema).Rows.Cast<DataRow>().Select(row => row[0])));
 
+            GlobalVariables.Instance.Database = "mysql";
             Assert.Equal(3.1m, DatabaseHelper.GetDatabaseVersion(Schema));
+            GlobalVariables.Instance.Database = Schema;
             Execute("DELETE FROM config WHERE particular = 'version'");
             Assert.Equal(-1m, DatabaseHelper.GetDatabaseVersion(Schema));
         }
