@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Data_Archiver.Backgroundworkers;
 using Data_Archiver.BackgroundWorkers;
@@ -112,12 +111,11 @@ namespace Data_Archiver.Tests
                 };
                 closer.Start();
                 login.Show();
-                Type type = typeof(frmLogin);
                 Action<string, string> logIn = (user, password) =>
                 {
-                    ((TextBox)type.GetField("tbUserName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login)).Text = user;
-                    ((TextBox)type.GetField("tbPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login)).Text = password;
-                    ((Button)type.GetField("btnLogin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(login)).PerformClick();
+                    Get<TextBox>(login, "tbUserName").Text = user;
+                    Get<TextBox>(login, "tbPassword").Text = password;
+                    Get<Button>(login, "btnLogin").PerformClick();
                 };
 
                 logIn("archiver", "wrong");

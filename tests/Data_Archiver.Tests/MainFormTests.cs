@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -15,11 +14,6 @@ namespace Data_Archiver.Tests
     /// </summary>
     public class MainFormTests : PosTest
     {
-        private static T Get<T>(Form form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
         private static void WithMainForm(bool cancelWarning, Action<frmMainForm> test)
         {
             SynchronizationContext previous = SynchronizationContext.Current;

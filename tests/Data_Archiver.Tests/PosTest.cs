@@ -3,7 +3,9 @@ using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Data_Archiver.Helpers;
 using Data_Archiver.Model;
 using Data_Archiver.Services;
@@ -68,6 +70,14 @@ namespace Data_Archiver.Tests
             DataTable table = MySQL.GetDB(query);
             Assert.NotNull(table);
             return string.Join(",", table.Rows.Cast<DataRow>().Select(row => Convert.ToString(row[0], System.Globalization.CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>
+        /// A control of a form, by its field name.
+        /// </summary>
+        protected static T Get<T>(Form form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         protected static void Execute(string query)
