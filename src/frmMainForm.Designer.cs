@@ -159,7 +159,7 @@ namespace Data_Archiver
 			this.cbSelectData.Size = new System.Drawing.Size(331, 21);
 			this.cbSelectData.TabIndex = 35;
 			this.cbSelectData.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.cbSelectData_KeyPress);
-			this.cbSelectData.Click += new System.EventHandler(this.cbSelectData_MouseClick);
+			this.cbSelectData.Click += new System.EventHandler(this.cbSelectData_Click);
 			// 
 			// gbAdvanceOptions
 			// 

@@ -253,7 +253,7 @@ namespace Data_Archiver
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedValue.ToString();
 		}
 
-		private void cbSelectData_MouseClick(object sender, EventArgs e)
+		private void cbSelectData_Click(object sender, EventArgs e)
 		{
 			frmDataForm frmDataForm = new frmDataForm(this.allSales, this.backEndSales, this.posSales, this.purchases, this.stockTransfer);
 			frmDataForm.ShowDialog();
