@@ -295,57 +295,41 @@ namespace Data_Archiver
 				// Backup layout: a timestamped folder under the chosen path, one .sql file per
 				// table, then zipped. For example "ArchieverBackup_store_20240101120000/" becomes
 				// the zip "ArchieverBackup_store_20240101120000.zip".
-				string text = this.tbPath.Text + "\\";
+				string backupPath = this.tbPath.Text + "\\";
 				string userid = MySQL._userid;
 				string password = MySQL._password;
 				string server = MySQL._server;
 				string sqlport = MySQL._sqlport;
 				string archiverDb = this.Database;
-				string text2 = string.Concat(new string[]
-				{
-					"ArchieverBackup_",
-					archiverDb,
-					"_",
-					DateTime.Now.ToString("yyyyMMddHHmmss"),
-					"/"
-				});
+				string backupFolderName = "ArchieverBackup_" + archiverDb + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + "/";
 				// Drops the trailing "/" from the folder name to form the zip file name.
-				string text3 = text2.Substring(0, text2.Length - 1) + ".zip";
-				string text4 = text + text2;
-				string text5 = text + text3;
-				Directory.CreateDirectory(text4);
-				if (!Directory.Exists(text))
+				string zipFileName = backupFolderName.Substring(0, backupFolderName.Length - 1) + ".zip";
+				string backupFolder = backupPath + backupFolderName;
+				string zipFile = backupPath + zipFileName;
+				Directory.CreateDirectory(backupFolder);
+				if (!Directory.Exists(backupPath))
 				{
-					Directory.CreateDirectory(text);
+					Directory.CreateDirectory(backupPath);
 				}
-				List<string> list = DataManipulation.GetTableNames(GlobalVariables.TableListJsonPath, null);
+				List<string> tableNames = DataManipulation.GetTableNames(GlobalVariables.TableListJsonPath, null);
 				// Inventory tables are dumped on top of the listed tables because the inventory
 				// steps later rewrite them.
-				list.Add("productinventorylog");
-				list.Add("productbranchinventory");
-				list.Add("producttransactionsummary");
-				foreach (string text6 in list)
+				tableNames.Add("productinventorylog");
+				tableNames.Add("productbranchinventory");
+				tableNames.Add("producttransactionsummary");
+				foreach (string tableName in tableNames)
 				{
-					this.AppendLogs("Backup " + text6 + " table.");
+					this.AppendLogs("Backup " + tableName + " table.");
 					// --single-transaction gives each table a consistent snapshot without locking.
 					// --quick streams rows instead of buffering the whole table.
-					MySQL.runProcess("mysqldump", string.Format("-r \"{0}\" -u{1} -p{2} -h{3} -P{4} {5} {6} --max_allowed_packet=1G --default-character-set=utf8 --single-transaction --quick", new object[]
-					{
-						text4 + text6 + ".sql",
-						userid,
-						password,
-						server,
-						sqlport,
-						archiverDb,
-						text6
-					}));
+					MySQL.runProcess("mysqldump", string.Format("-r \"{0}\" -u{1} -p{2} -h{3} -P{4} {5} {6} --max_allowed_packet=1G --default-character-set=utf8 --single-transaction --quick", backupFolder + tableName + ".sql", userid, password, server, sqlport, archiverDb, tableName));
 				}
 				this.AppendLogs("Zipping Backup Files");
-				MySQL.ZipFolder(text4, text5);
+				MySQL.ZipFolder(backupFolder, zipFile);
 				// A leftover unzipped folder is ignored. The zip is already written by this point.
 				try
 				{
-					Directory.Delete(text4, true);
+					Directory.Delete(backupFolder, true);
 				}
 				catch
 				{
