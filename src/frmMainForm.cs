@@ -733,59 +733,57 @@ namespace Data_Archiver
 		private void SaveUserConfig()
 		{
 			MySQL.InitializeTables();
-			long num = DatabaseHelper.GetMaxId("archiveflag");
-			int num2 = 0;
-			DataTable dataTable = new DataTable();
-			dataTable = MySQL.GetDB("select count(*) as `cnt` from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
+			long id = DatabaseHelper.GetMaxId("archiveflag");
+			int pendingCount = 0;
+			DataTable dataTable = MySQL.GetDB("select count(*) as `cnt` from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
 			try
 			{
-				num2 = Convert.ToInt32(dataTable.Rows[0]["cnt"].ToString());
+				pendingCount = Convert.ToInt32(dataTable.Rows[0]["cnt"].ToString());
 			}
 			catch
 			{
-				num2 = 0;
+				pendingCount = 0;
 			}
 			// A new flag row is written only when none is pending. On resume the earlier row and
 			// its settings are kept.
-			if (num2 == 0)
+			if (pendingCount == 0)
 			{
 				// Stored as full-day bounds: 00:00:00 on the first day to 23:59:59 on the last.
-				string text = this.dtFrom.Value.ToString("yyyy-MM-dd") + " 00:00:00";
-				string text2 = this.dtTo.Value.ToString("yyyy-MM-dd") + " 23:59:59";
+				string dateFrom = this.dtFrom.Value.ToString("yyyy-MM-dd") + " 00:00:00";
+				string dateTo = this.dtTo.Value.ToString("yyyy-MM-dd") + " 23:59:59";
 				// Backslashes are stored as forward slashes. RestoreUserConfig converts them back.
-				string str = MySqlHelper.EscapeString(this.tbPath.Text.Replace("\\", "/"));
-				string text3 = MySqlHelper.EscapeString(this.cbBranch.Text);
-				string text4 = MySqlHelper.EscapeString(this.cbSchema.Text);
-				string text5 = MySqlHelper.EscapeString(string.Join(", ", this.selectedDataList));
-				int num3 = this.rbClearInventory.Checked ? 1 : 0;
-				int num4 = this.rbPurge.Checked ? 1 : 0;
-				int num5 = (this.cbSkipBackup.CheckState == CheckState.Checked) ? 1 : 0;
-				int num6 = (this.cbDeleteArchiveData.CheckState == CheckState.Checked) ? 1 : 0;
-				string text6 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-				string text7 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+				string directory = MySqlHelper.EscapeString(this.tbPath.Text.Replace("\\", "/"));
+				string branchName = MySqlHelper.EscapeString(this.cbBranch.Text);
+				string schema = MySqlHelper.EscapeString(this.cbSchema.Text);
+				string selectedData = MySqlHelper.EscapeString(string.Join(", ", this.selectedDataList));
+				int clearInventory = this.rbClearInventory.Checked ? 1 : 0;
+				int purge = this.rbPurge.Checked ? 1 : 0;
+				int skipBackup = (this.cbSkipBackup.CheckState == CheckState.Checked) ? 1 : 0;
+				int deleteArchiveData = (this.cbDeleteArchiveData.CheckState == CheckState.Checked) ? 1 : 0;
+				string dateStarted = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 				// The id is chosen here as the current max plus one instead of being left to the
 				// database.
-				num += 1L;
+				id += 1L;
 				// Placeholder finish time while the run is in progress.
-				text7 = "0000-00-00 00:00:00";
+				string dateFinished = "0000-00-00 00:00:00";
 				MySQL.SetDB(string.Format("INSERT INTO `archiveflag` (`id`, `datestarted`, `datefinished`, `flag`, `branchid`, `terminalno`, `datefrom`, `dateto`,\r\n                            `directory`, `branchname`, `schema`, `selecteddata`, `clearinventory`, `purge`, `skipbackup`, `deletearchivedata`) \r\n                            VALUES ({0}, '{1}', '{2}', {3}, {4}, {5}, '{6}', '{7}', '{8}', '{9}', '{10}', '{11}', {12}, {13}, {14}, {15}); ", new object[]
 				{
-					num,
-					text6,
-					text7,
+					id,
+					dateStarted,
+					dateFinished,
 					1,
 					GlobalVariables.Instance.BranchId,
 					0,
-					text,
-					text2,
-					str,
-					text3,
-					text4,
-					text5,
-					num3,
-					num4,
-					num5,
-					num6
+					dateFrom,
+					dateTo,
+					directory,
+					branchName,
+					schema,
+					selectedData,
+					clearInventory,
+					purge,
+					skipBackup,
+					deleteArchiveData
 				}), 20);
 			}
 		}
