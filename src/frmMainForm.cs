@@ -820,8 +820,7 @@ namespace Data_Archiver
 
 		private void RestoreUserConfig()
 		{
-			DataTable dataTable = new DataTable();
-			dataTable = MySQL.GetDB("select * from `archiveflag` where `flag` = 1 order by `id` desc limit 1;", GlobalVariables.Instance.Database, true);
+			DataTable dataTable = MySQL.GetDB("select * from `archiveflag` where `flag` = 1 order by `id` desc limit 1;", GlobalVariables.Instance.Database, true);
 			try
 			{
 				this.dtFrom.Value = Convert.ToDateTime(dataTable.Rows[0]["datefrom"].ToString());
@@ -831,40 +830,22 @@ namespace Data_Archiver
 				this.cbSelectData.Text = dataTable.Rows[0]["selecteddata"].ToString();
 				// Rebuilds the data-type flags from the saved comma-joined text. Unknown names are
 				// ignored.
-				foreach (string text in (from x in this.cbSelectData.Text.Split(new char[]
+				foreach (string selection in this.cbSelectData.Text.Split(','))
 				{
-					','
-				})
-				select x).ToList<string>())
-				{
-					string a = text.Trim();
-					if (a != null)
+					switch (selection.Trim())
 					{
-						if (!(a == "Backend Sales"))
-						{
-							if (!(a == "POS Sales"))
-							{
-								if (!(a == "Purchases"))
-								{
-									if (a == "Stock Transfer")
-									{
-										this.stockTransfer = true;
-									}
-								}
-								else
-								{
-									this.purchases = true;
-								}
-							}
-							else
-							{
-								this.posSales = true;
-							}
-						}
-						else
-						{
+						case "Backend Sales":
 							this.backEndSales = true;
-						}
+							break;
+						case "POS Sales":
+							this.posSales = true;
+							break;
+						case "Purchases":
+							this.purchases = true;
+							break;
+						case "Stock Transfer":
+							this.stockTransfer = true;
+							break;
 					}
 					if (this.backEndSales && this.posSales && this.purchases && this.stockTransfer)
 					{
