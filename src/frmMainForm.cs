@@ -53,7 +53,7 @@ namespace Data_Archiver
 			{
 				try
 				{
-					Data_Archiver.Helpers.Logger.LOG_PRINT("User [" + frmLogin.UserName + "] login.");
+					Logger.LOG_PRINT("User [" + frmLogin.UserName + "] login.");
 					this.currentUser = frmLogin.UserName;
 					// If an unfinished run is recorded in archiveflag, this restores its settings
 					// and switches to resume mode. Otherwise it only fills the schema list.
@@ -61,7 +61,7 @@ namespace Data_Archiver
 				}
 				catch (Exception ex)
 				{
-					Data_Archiver.Helpers.Logger.LOG_PRINT("Unable to connect to mysql. ERROR: " + ex.Message);
+					Logger.LOG_PRINT("Unable to connect to mysql. ERROR: " + ex.Message);
 					frmMessageForm frmMessageForm = new frmMessageForm(0, "Unable to connect to mysql. Application is now closing.", 10);
 					frmMessageForm.ShowDialog();
 					this.Close();
@@ -82,13 +82,13 @@ namespace Data_Archiver
 				// Sleep is blocked because a long backup and delete must not be cut off by the
 				// machine suspending. On failure the user is told to change the power settings by
 				// hand.
-				Data_Archiver.Helpers.NativeMethods.PreventSleep();
+				NativeMethods.PreventSleep();
 			}
 			catch (Exception ex)
 			{
 				frmMessageForm frmMessageForm = new frmMessageForm(0, "Unable to Disable Sleep Mode in Windows! Go to Power and Sleep Options and disable the computer from going to sleep to proceed.", 0);
 				frmMessageForm.ShowDialog();
-				Data_Archiver.Helpers.Logger.LOG_PRINT(ex.Message);
+				Logger.LOG_PRINT(ex.Message);
 			}
 		}
 
@@ -108,22 +108,9 @@ namespace Data_Archiver
 				this.SetGlobalVariables();
 				// Counts sales in the date range for the whole table, not per branch. The run
 				// starts only when at least one row exists.
-				if (Convert.ToInt32(MySQL.GetDB(string.Concat(new string[]
+				if (Convert.ToInt32(MySQL.GetDB("SELECT COUNT(*) as 'cnt' FROM SALESHEAD \r\n                                                WHERE DATE(`date`) BETWEEN '" + this.dtFrom.Value.ToString("yyyy-MM-dd") + "' AND '" + this.dtTo.Value.ToString("yyyy-MM-dd") + "'").Rows[0]["cnt"].ToString()) == 0)
 				{
-					"SELECT COUNT(*) as 'cnt' FROM SALESHEAD \r\n                                                WHERE DATE(`date`) BETWEEN '",
-					this.dtFrom.Value.ToString("yyyy-MM-dd"),
-					"' AND '",
-					this.dtTo.Value.ToString("yyyy-MM-dd"),
-					"'"
-				})).Rows[0]["cnt"].ToString()) == 0)
-				{
-					MessageBox.Show(string.Concat(new string[]
-					{
-						"There are no pos sales found between ",
-						this.dtFrom.Value.ToString("yyyy-MM-dd"),
-						" and ",
-						this.dtTo.Value.ToString("yyyy-MM-dd")
-					}));
+					MessageBox.Show("There are no pos sales found between " + this.dtFrom.Value.ToString("yyyy-MM-dd") + " and " + this.dtTo.Value.ToString("yyyy-MM-dd"));
 				}
 				else
 				{
@@ -136,20 +123,14 @@ namespace Data_Archiver
 						// Autosync and the web service are stopped before any data is touched.
 						// Every completion path that reports "Process Complete!" turns them back
 						// on.
-						Data_Archiver.Helpers.ProcessHelper.SetAutoSyncStatus(false);
-						Data_Archiver.Helpers.ApacheHelper.SetServiceStatus(Data_Archiver.Helpers.ApacheHelper.GetApacheServiceName(), new TimeSpan(0, 0, 15), false);
-						DataTable dataTable = new DataTable();
-						dataTable = MySQL.GetDB(string.Concat(new string[]
-						{
-							"SELECT TRIGGER_NAME, ACTION_TIMING, EVENT_MANIPULATION, EVENT_OBJECT_TABLE, ACTION_STATEMENT\r\n                                    FROM INFORMATION_SCHEMA.TRIGGERS WHERE   TRIGGER_SCHEMA = '",
-							MySqlHelper.EscapeString(GlobalVariables.Instance.Database ?? string.Empty),
-							"';"
-						}));
+						ProcessHelper.SetAutoSyncStatus(false);
+						ApacheHelper.SetServiceStatus(ApacheHelper.GetApacheServiceName(), new TimeSpan(0, 0, 15), false);
+						DataTable dataTable = MySQL.GetDB("SELECT TRIGGER_NAME, ACTION_TIMING, EVENT_MANIPULATION, EVENT_OBJECT_TABLE, ACTION_STATEMENT\r\n                                    FROM INFORMATION_SCHEMA.TRIGGERS WHERE   TRIGGER_SCHEMA = '" + MySqlHelper.EscapeString(GlobalVariables.Instance.Database ?? string.Empty) + "';");
 						if (dataTable != null && dataTable.Rows.Count != 0)
 						{
 							// Triggers are exported to a file before they are disabled, so their
 							// definitions can be recreated if the run stops halfway.
-							Data_Archiver.Helpers.ProcessHelper.ExportTriggers(dataTable, "", false, GlobalVariables.BackupTriggersPath);
+							ProcessHelper.ExportTriggers(dataTable, "", false, GlobalVariables.BackupTriggersPath);
 						}
 						// Triggers stay off for the whole run so deletes and inventory updates do
 						// not fire them. They are re-enabled only where the run completes.
@@ -235,7 +216,7 @@ namespace Data_Archiver
 
 		private void cbSchema_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			DataTable branchList = Data_Archiver.Helpers.DatabaseHelper.GetBranchList(this.cbSchema.SelectedValue.ToString());
+			DataTable branchList = DatabaseHelper.GetBranchList(this.cbSchema.SelectedValue.ToString());
 			this.cbBranch.DataSource = branchList;
 			this.cbBranch.DisplayMember = "branchname";
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedValue.ToString();
@@ -247,7 +228,7 @@ namespace Data_Archiver
 
 		private void LoadBranches(string database)
 		{
-			DataTable branchList = Data_Archiver.Helpers.DatabaseHelper.GetBranchList(database);
+			DataTable branchList = DatabaseHelper.GetBranchList(database);
 			this.cbBranch.DataSource = branchList;
 			this.cbBranch.DisplayMember = "branchname";
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedValue.ToString();
@@ -389,7 +370,7 @@ namespace Data_Archiver
 				this.lvEventLog.Items.Add(listViewItem);
 				this.lvEventLog.Items[this.lvEventLog.Items.Count - 1].EnsureVisible();
 			}
-			Data_Archiver.Helpers.Logger.LOG_PRINT(message);
+			Logger.LOG_PRINT(message);
 		}
 
 		private void bgwRecomputeInventory_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -671,18 +652,16 @@ namespace Data_Archiver
 				if (this.rbClearInventory.Checked)
 				{
 					this.AppendLogs("Checking Inventory if cleared");
-					string s = MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM PRODUCTBRANCHINVENTORY WHERE INV <> 0 AND BRANCHID={0}", GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString();
-					int num = Convert.ToInt32(s);
-					this.AppendLogs(string.Format("Product count that have +/- inventory: {0}", num));
+					int count = Convert.ToInt32(MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM PRODUCTBRANCHINVENTORY WHERE INV <> 0 AND BRANCHID={0}", GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString());
+					this.AppendLogs(string.Format("Product count that have +/- inventory: {0}", count));
 				}
 				else if (this.rbKeepAsIs.Checked)
 				{
 					this.AppendLogs("Checking Inventory If still the same");
 					// Any non-zero count means a product's stock differs from the copy saved
 					// before the delete.
-					string s = MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM PRODUCTBRANCHINVENTORY T1\r\n                                                LEFT JOIN PRODUCTBRANCHINVENTORY_TEMP T2 \r\n                                                ON T1.branchid = T2.branchid \r\n                                                AND T1.productid = T2.productid\r\n                                                WHERE T1.branchid = {0}\r\n                                                AND T2.branchid = {1}\r\n                                                AND T1.inv <> T2.inv", GlobalVariables.Instance.BranchId, GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString();
-					int num = Convert.ToInt32(s);
-					this.AppendLogs(string.Format("Product count that have different inventory after process: {0}", num));
+					int count = Convert.ToInt32(MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM PRODUCTBRANCHINVENTORY T1\r\n                                                LEFT JOIN PRODUCTBRANCHINVENTORY_TEMP T2 \r\n                                                ON T1.branchid = T2.branchid \r\n                                                AND T1.productid = T2.productid\r\n                                                WHERE T1.branchid = {0}\r\n                                                AND T2.branchid = {1}\r\n                                                AND T1.inv <> T2.inv", GlobalVariables.Instance.BranchId, GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString());
+					this.AppendLogs(string.Format("Product count that have different inventory after process: {0}", count));
 				}
 				if (this.rbPurge.Checked || this.rbArchive.Checked)
 				{
@@ -691,15 +670,14 @@ namespace Data_Archiver
 					{
 						// Checks the full days of the range for the branch. TERMINALNO <> 0 limits
 						// the count to POS rows.
-						string s = MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM SALESHEAD WHERE TERMINALNO <> 0 AND `DATE` BETWEEN '{0}' AND '{1}' AND branchid={2}", this.dtFrom.Value.ToString("yyyy-MM-dd 00:00:00"), this.dtTo.Value.ToString("yyyy-MM-dd 23:59:59"), GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString();
-						int num = Convert.ToInt32(s);
-						this.AppendLogs(string.Format("Data Count For POS Sales : {0}", num));
+						int count = Convert.ToInt32(MySQL.GetDB(string.Format("SELECT COUNT(*) as 'CNT' FROM SALESHEAD WHERE TERMINALNO <> 0 AND `DATE` BETWEEN '{0}' AND '{1}' AND branchid={2}", this.dtFrom.Value.ToString("yyyy-MM-dd 00:00:00"), this.dtTo.Value.ToString("yyyy-MM-dd 23:59:59"), GlobalVariables.Instance.BranchId), GlobalVariables.Instance.Database, false).Rows[0]["CNT"].ToString());
+						this.AppendLogs(string.Format("Data Count For POS Sales : {0}", count));
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				Data_Archiver.Helpers.Logger.LOG_PRINT(ex.Message);
+				Logger.LOG_PRINT(ex.Message);
 			}
 			this.AppendLogs("Process Complete!");
 			this.EnableControls(true);
@@ -795,8 +773,7 @@ namespace Data_Archiver
 		public int CheckArchiveFlag()
 		{
 			MySQL.InitializeTables();
-			DataTable dataTable = new DataTable();
-			dataTable = MySQL.GetDB("select count(*) as `cnt` from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
+			DataTable dataTable = MySQL.GetDB("select count(*) as `cnt` from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
 			int result;
 			try
 			{
@@ -991,7 +968,7 @@ namespace Data_Archiver
 
 		private void cbSchema_SelectedValueChanged(object sender, EventArgs e)
 		{
-			DataTable branchList = Data_Archiver.Helpers.DatabaseHelper.GetBranchList(this.cbSchema.SelectedValue.ToString());
+			DataTable branchList = DatabaseHelper.GetBranchList(this.cbSchema.SelectedValue.ToString());
 			this.cbBranch.DataSource = branchList;
 			this.cbBranch.DisplayMember = "branchname";
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedValue.ToString();
