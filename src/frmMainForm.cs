@@ -412,18 +412,18 @@ namespace Data_Archiver
 		/// </summary>
 		private bool CheckStorage()
 		{
-			string a = "C:\\";
-			DirectoryInfo d = new DirectoryInfo("C:\\ProgramData\\MySQL\\MySQL Server 5.5\\data");
-			double num = 0.0;
+			string systemDrive = "C:\\";
+			DirectoryInfo dataFolder = new DirectoryInfo("C:\\ProgramData\\MySQL\\MySQL Server 5.5\\data");
+			double freeSpace = 0.0;
 			DriveInfo[] drives = DriveInfo.GetDrives();
 			foreach (DriveInfo driveInfo in drives)
 			{
-				if (driveInfo.IsReady && driveInfo.Name == a)
+				if (driveInfo.IsReady && driveInfo.Name == systemDrive)
 				{
-					num = frmMainForm.AutoFileSize(driveInfo.AvailableFreeSpace);
+					freeSpace = AutoFileSize(driveInfo.AvailableFreeSpace);
 				}
 			}
-			if (frmMainForm.AutoFileSize(frmMainForm.DirSize(d)) * 2.0 > num)
+			if (AutoFileSize(DirSize(dataFolder)) * 2.0 > freeSpace)
 			{
 				MessageBox.Show("You dont have enough free space to proceed.");
 				return false;
@@ -434,22 +434,18 @@ namespace Data_Archiver
 		/// <summary>
 		/// Recursive total, in bytes, of all files under the folder and its subfolders.
 		/// </summary>
-		public static long DirSize(DirectoryInfo d)
+		public static long DirSize(DirectoryInfo directory)
 		{
-			long num = 0L;
-			FileInfo[] files = d.GetFiles();
-			for (int i = 0; i < files.Length; i++)
+			long size = 0L;
+			foreach (FileInfo fileInfo in directory.GetFiles())
 			{
-				FileInfo fileInfo = files[i];
-				num += fileInfo.Length;
+				size += fileInfo.Length;
 			}
-			DirectoryInfo[] directories = d.GetDirectories();
-			for (int i = 0; i < directories.Length; i++)
+			foreach (DirectoryInfo subdirectory in directory.GetDirectories())
 			{
-				DirectoryInfo d2 = directories[i];
-				num += frmMainForm.DirSize(d2);
+				size += DirSize(subdirectory);
 			}
-			return num;
+			return size;
 		}
 
 		/// <summary>
@@ -458,24 +454,24 @@ namespace Data_Archiver
 		/// </summary>
 		public static double AutoFileSize(long number)
 		{
-			double num = (double)number;
-			if (num > 1024.0)
+			double size = number;
+			if (size > 1024.0)
 			{
-				num /= 1024.0;
+				size /= 1024.0;
 			}
-			if (num > 1024.0)
+			if (size > 1024.0)
 			{
-				num /= 1024.0;
+				size /= 1024.0;
 			}
-			if (num > 1024.0)
+			if (size > 1024.0)
 			{
-				num /= 1024.0;
+				size /= 1024.0;
 			}
-			if (num > 1024.0)
+			if (size > 1024.0)
 			{
-				num /= 1024.0;
+				size /= 1024.0;
 			}
-			return num;
+			return size;
 		}
 
 		/// <summary>
@@ -585,9 +581,9 @@ namespace Data_Archiver
 		private void RetainInventory()
 		{
 			this.ResetProgress();
-			string text = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
+			string branchId = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedItem.ToString();
-			GlobalVariables.Instance.BranchId = Convert.ToInt32(text);
+			GlobalVariables.Instance.BranchId = Convert.ToInt32(branchId);
 			if (!this.bgwRetainInventory.IsBusy && this.rbKeepAsIs.Checked)
 			{
 				this.AppendLogs("Started copying inventory..");
@@ -598,9 +594,9 @@ namespace Data_Archiver
 		private void InsertInventory()
 		{
 			this.ResetProgress();
-			string text = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
+			string branchId = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedItem.ToString();
-			GlobalVariables.Instance.BranchId = Convert.ToInt32(text);
+			GlobalVariables.Instance.BranchId = Convert.ToInt32(branchId);
 			if (!this.bgwInsertInventory.IsBusy)
 			{
 				this.AppendLogs("Started inserting to product inventory adjust..");
@@ -611,9 +607,9 @@ namespace Data_Archiver
 		private void InsertNonExistingInventory()
 		{
 			this.ResetProgress();
-			string text = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
+			string branchId = this.cbBranch.Text.Substring(0, this.cbBranch.Text.IndexOf(" "));
 			GlobalVariables.Instance.Database = this.cbSchema.SelectedItem.ToString();
-			GlobalVariables.Instance.BranchId = Convert.ToInt32(text);
+			GlobalVariables.Instance.BranchId = Convert.ToInt32(branchId);
 			if (!this.bgwInsertNonExistingInventory.IsBusy)
 			{
 				this.AppendLogs("Started inserting non-existing inventory to product inventory adjust..");
