@@ -55,24 +55,19 @@ namespace Data_Archiver.BackgroundWorkers
             // pass. The early return below leaves it unset.
             queryBatch.ExecuteComplete += (sender1, e1) => { e.Result = e1.IsSuccess; };
 
-            queryBatch.ProgressReported += (sender1, e1) =>
-            {
-            };
-            
             // The number of passes comes from the largest count, for whole days from dateFrom
             // 00:00:00 through dateTo 23:59:59, among the top tables of _type and their _posd twins.
-            int totalrowcount = 0;
+            int freshRowCount = 0;
             foreach (Tables table in DataManipulation.GetTableList(GlobalVariables.TableListJsonPath).Where(t => t.Type == ((int)_type).ToString()))
             {
                 foreach (string tableName in table.HasPosd == "1" ? new[] { table.TableName, table.TableName + "_posd" } : new[] { table.TableName })
-                    totalrowcount = Math.Max(totalrowcount, MySQL.GetIntData($"SELECT COUNT(*) as 'CNT' FROM `{tableName}` WHERE `{table.DateColumn}` BETWEEN '{_dateFrom.ToString("yyyy-MM-dd 00:00:00")}' AND '{_dateTo.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = {GlobalVariables.Instance.BranchId}", GlobalVariables.Instance.Database));
+                    freshRowCount = Math.Max(freshRowCount, MySQL.GetIntData($"SELECT COUNT(*) as 'CNT' FROM `{tableName}` WHERE `{table.DateColumn}` BETWEEN '{_dateFrom.ToString("yyyy-MM-dd 00:00:00")}' AND '{_dateTo.ToString("yyyy-MM-dd 23:59:59")}' AND branchid = {GlobalVariables.Instance.BranchId}", GlobalVariables.Instance.Database));
             }
 
-            if (totalrowcount == 0)
+            if (freshRowCount == 0)
                 return;
 
-            DataTable flagdt = new DataTable();
-            flagdt = MySQL.GetDB("select `possales_count`, possales_deleted_count from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
+            DataTable flagdt = MySQL.GetDB("select `possales_count`, possales_deleted_count from `archiveflag` where `flag` = 1;", GlobalVariables.Instance.Database, false);
             
             // Counts already stored in archiveflag take precedence over the fresh count. With no
             // row, Rows[0] throws and the catch falls back to the fresh count, leaving
@@ -84,23 +79,23 @@ namespace Data_Archiver.BackgroundWorkers
             }
             catch
             {
-                totalRowCount = totalrowcount;
+                totalRowCount = freshRowCount;
             }
 
             // A stored total of zero or less also falls back to the fresh count.
             if (totalRowCount <= 0)
-                totalRowCount = totalrowcount;
+                totalRowCount = freshRowCount;
 
             MySQL.UpdateArchiveFlag(1, totalRowCount, 0, false);
             
             batchnumber = 1;
             // Uses the fresh count, not the stored total. For example, 25,000 rows with a limit of
             // 10,000 gives 3. A limit of 0 throws DivideByZeroException.
-            batchcount = Convert.ToInt32(Math.Ceiling((decimal)(totalrowcount / (decimal)_maxRowLimit)));
+            batchcount = Convert.ToInt32(Math.Ceiling(freshRowCount / (decimal)_maxRowLimit));
 
             // With 25,000 rows and a limit of 10,000, the count goes 15,000, then 5,000, then
             // -5,000, so there are exactly batchcount passes.
-            while (totalrowcount > 0)
+            while (freshRowCount > 0)
             {
 
                 queryBatch.ExecuteTransaction();
@@ -108,7 +103,7 @@ namespace Data_Archiver.BackgroundWorkers
                 ReportProgress((int)(Math.Ceiling(batchnumber / ((decimal)batchcount)*100)));
                 // Blocks the worker thread for one second between passes.
                 Task.Delay(1000).Wait();
-                totalrowcount -= _maxRowLimit;
+                freshRowCount -= _maxRowLimit;
                 // This grows by the full limit even on a partial last pass: 25,000 rows reach
                 // 30,000 here. The final update passes totalRowCount in the same argument
                 // position.

@@ -49,7 +49,6 @@ namespace Data_Archiver.BackgroundWorkers
                         int rowCount = GetRowCountForTable(connection, table.TableName, table.DateColumn, DateFrom, DateTo);
                         Logger.LOG_PRINT($"Row Count for {table.TableName}: {rowCount}");
                         
-                        int numSegments = 1;
                         DataTable countsTable = new DataTable();
                         countsTable.Columns.Add("tablename", typeof(string));
                         countsTable.Columns.Add("count", typeof(int));
@@ -65,7 +64,6 @@ namespace Data_Archiver.BackgroundWorkers
                             int currentSegmentCount = Math.Min(MaxRowLimit, rowCount);
                             countsTable.Rows.Add(table.TableName, currentSegmentCount, DateFrom, DateTo);
                             rowCount -= currentSegmentCount;
-                            numSegments++;
                         }
                         Logger.LOG_PRINT("Saving counts to the database for " + table.TableName);
                         SaveRowCountsToDatabase(countsTable, connection);
@@ -79,7 +77,6 @@ namespace Data_Archiver.BackgroundWorkers
                         int rowCount = GetRowCountForTable(connection, tableName, table.DateColumn, DateFrom, DateTo);
                         Logger.LOG_PRINT($"Row Count for {tableName}: {rowCount}");
 
-                        int numSegments = 1;
                         DataTable countsTable = new DataTable();
                         countsTable.Columns.Add("tablename", typeof(string));
                         countsTable.Columns.Add("count", typeof(int));
@@ -91,7 +88,6 @@ namespace Data_Archiver.BackgroundWorkers
                             int currentSegmentCount = Math.Min(MaxRowLimit, rowCount);
                             countsTable.Rows.Add(tableName, currentSegmentCount, DateFrom, DateTo);
                             rowCount -= currentSegmentCount;
-                            numSegments++;
                         }
                         Logger.LOG_PRINT("Saving counts to the database for " + tableName);
                         SaveRowCountsToDatabase(countsTable, connection);
