@@ -21,18 +21,17 @@ namespace Data_Archiver.Helpers
         /// </summary>
         public static long GetMaxId(string tableName)
         {
-            long MaxId = 0;
-            DataTable dt = new DataTable();
-            dt = MySQL.GetDB("select max(id) as `id` from " + tableName + ";", GlobalVariables.Instance.Database, false);
+            long maxId = 0;
+            DataTable dt = MySQL.GetDB("select max(id) as `id` from " + tableName + ";", GlobalVariables.Instance.Database, false);
             try
             {
-                MaxId = Convert.ToInt64(dt.Rows[0]["id"].ToString());
+                maxId = Convert.ToInt64(dt.Rows[0]["id"].ToString());
             }
             catch
             {
-                MaxId = 0;
+                maxId = 0;
             }
-            return MaxId;
+            return maxId;
         }
 
         public static DataTable GetBranchList(string database)

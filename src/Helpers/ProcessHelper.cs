@@ -19,7 +19,7 @@ namespace Data_Archiver.Helpers
         /// </summary>
         public static bool SetAutoSyncStatus(bool status)
         {
-            string branchSQLPassowrd = "";
+            string branchSQLPassword = "";
             string archivestring = "_archiver";
             try
             {
@@ -30,18 +30,17 @@ namespace Data_Archiver.Helpers
                     {
                         pr.Kill();
                     }
-                    var dbcmd1 = new DataTable();
-                    dbcmd1 = MySQL.GetDB("select `sqlpassword` from branch where wid = '" + GlobalVariables.Instance.BranchId + "' limit 1;", GlobalVariables.Instance.Database, false);
-                    branchSQLPassowrd = Convert.ToString(dbcmd1.Rows[0]["sqlpassword"].ToString());
+                    DataTable branch = MySQL.GetDB("select `sqlpassword` from branch where wid = '" + GlobalVariables.Instance.BranchId + "' limit 1;", GlobalVariables.Instance.Database, false);
+                    branchSQLPassword = branch.Rows[0]["sqlpassword"].ToString();
 
                     // Only this branch's password is checked. If it already ends in the suffix, an
                     // empty string is appended, so repeated pauses do not stack it.
-                    if (branchSQLPassowrd.Contains(archivestring))
+                    if (branchSQLPassword.Contains(archivestring))
                     {
                         archivestring = "";
                     }
                     // Keeps the password as read, before the suffix is added.
-                    GlobalVariables.Instance.BranchDatabasePassword = branchSQLPassowrd;
+                    GlobalVariables.Instance.BranchDatabasePassword = branchSQLPassword;
                     // These updates change every row of branch and terminal, not only the current
                     // branch.
                     MySQL.SetDB("update `branch` set `sqlpassword` = CONCAT(`sqlpassword`, '" + archivestring + "');", 20);
@@ -73,7 +72,7 @@ namespace Data_Archiver.Helpers
 
             int columnscount = 1;
             // The delimiter line is written only once, ahead of the first trigger.
-            String value = "delimiter $$\n\n";
+            String delimiterLine = "delimiter $$\n\n";
             if (exportcolumnsheader)
             {
                 string line = string.Empty;
@@ -90,7 +89,7 @@ namespace Data_Archiver.Helpers
                 {
                     if (columnscount == 1)
                     {
-                        line += value + "CREATE TRIGGER `" + item.ToString() + "`";
+                        line += delimiterLine + "CREATE TRIGGER `" + item.ToString() + "`";
                     }
                     else if (columnscount == 2)
                     {
@@ -114,7 +113,7 @@ namespace Data_Archiver.Helpers
                     columnscount++;                   
                 }
                 writer.WriteLine(line);
-                value = "";
+                delimiterLine = "";
             }
             writer.Flush();
             writer.Close();
